@@ -1,0 +1,178 @@
+unsafe partial class ObjectLocator
+{
+    //Private Variables
+    int width, height; //image dimensions
+    /// <summary>
+    /// Loaded by InitObjectDetect; stays null until a cascade file loads, and a failed load leaves
+    /// it null again.
+    /// </summary>
+    CvHaarClassifierCascade* cascade;
+    CvMemStorage* storage;
+    /// <summary>
+    /// Fixed at five rows of four values, so at most five faces are kept per frame; each row holds
+    /// top-left x, y then bottom-right x, y.
+    /// </summary>
+    int[,] object_location;
+    //public Variables
+    public int NoOfObjects;
+    public void UnSetFaceROI()
+    {
+        // Clearing the ROI makes later calls work on the whole current image again.
+        Module.CurrentImage->roi = null;
+    }
+
+	public void ImagePreProcessForFaceDetection()
+	{
+		// The final argument 1 picks linear interpolation; the destination's size, not this call,
+		// sets how far the frame shrinks.
+		Module.cvResize(Module.WorkImage, Module.CurrentImage,1);  //downsample the image
+		// Equalizing in place spreads the grey levels, so dim and bright frames give the cascade
+		// similar contrast.
+		Module.cvEqualizeHist(Module.CurrentImage, Module.CurrentImage); //Adjust the image for variantions in the lighting
+	}
+    ~ObjectLocator()
+    {
+        
+    }
+    //Public Methods
+    public void GetObjectCoordinates(int oNum, int* tx, int* ty, int* bx, int* by)
+    {
+        // Any index at or past NoOfObjects, including one left from an earlier frame with more
+        // faces, yields all zero coordinates instead of stale rows.
+        if (oNum < NoOfObjects)
+        {
+            *tx = object_location[oNum, 0];
+            *ty = object_location[oNum, 1];
+            *bx = object_location[oNum, 2];
+            *by = object_location[oNum, 3];
+            
+        }
+        else
+        {
+            *by = 0;
+            *bx = 0;
+            *ty = 0;
+            *tx = 0;
+        }
+    }
+    /// <summary>
+    /// Returns 1 when the cascade loads and 0 when it does not; the storage is created either way.
+    /// </summary>
+    public int InitObjectDetect(sbyte* cascadename)
+    {
+        // Zero asks OpenCV for its default block size.
+        storage = Module.cvCreateMemStorage(0);
+        cascade = (CvHaarClassifierCascade*)Module.cvLoad(cascadename, null, null, null);
+        if (cascade != null)
+            return 1;
+        else
+            return 0;
+    }
+    public ObjectLocator()
+    {
+        storage = null;
+        cascade = null;
+        NoOfObjects = 0;
+        object_location = new int[5, 4];
+        for (int i = 0; i < 5; i++)
+            for (int j = 0; j < 4; j++)
+                object_location[i, j] = 0;
+
+    }
+
+}
+internal partial class FaceLocator
+{
+    ObjectLocator CurrentFaceDetector;
+    /// <summary>
+    /// Both detectors live for the lifetime of this object; SetFaceMode only swaps which one
+    /// CurrentFaceDetector points at.
+    /// </summary>
+    ObjectLocator FrontalFaceDetector;
+    ObjectLocator ProfileFaceDetector;
+    string strApplicationPath;
+    int faceMode;
+    public FaceLocator(string appPath)
+    {
+        faceMode = 0;
+        this.strApplicationPath = appPath;
+        this.FrontalFaceDetector = new ObjectLocator();
+        this.ProfileFaceDetector = new ObjectLocator();
+        this.CurrentFaceDetector = FrontalFaceDetector;
+    }
+    public int  SetFaceMode(int Mode)
+    {
+        // Any mode other than 0 selects the profile detector, so unknown values act as profile
+        // mode.
+        this.faceMode = Mode;
+        if (Mode == 0)
+            this.CurrentFaceDetector = this.FrontalFaceDetector;
+        else
+            this.CurrentFaceDetector = this.ProfileFaceDetector;
+        return this.faceMode;
+
+    }
+    public unsafe int DetectFaces(_IplImage* ImageData)
+    {
+        
+        // The image storage is shared static state, so only the first frame, or a frame whose size
+        // differs from the last one, rebuilds buffers and cascades.
+        if(Module.isImageStorageInit == 0)
+        {
+            Module.isImageStorageInit = 1;
+            // 1.3 is passed through as the scale factor for the image buffers.
+            this.CurrentFaceDetector.InitImageStorage(ImageData->width, ImageData->height, 1.3);
+            this.InitCascades();
+            Module.preImageHt = ImageData->height;
+            Module.preImageWidth = ImageData->width;
+        }
+        else if ((Module.preImageHt != ImageData->height) || (Module.preImageWidth != ImageData->width))
+        {
+            this.CurrentFaceDetector.InitImageStorage(ImageData->width, ImageData->height, 1.3);
+            this.InitCascades();
+            Module.preImageHt = ImageData->height;
+            Module.preImageWidth = ImageData->width;
+
+        }
+        
+        int returnVal = 0;
+        // Copying into unmanaged images must come before preprocessing, which reads WorkImage and
+        // writes CurrentImage.
+        this.CurrentFaceDetector.ManagedImagetoUnManagedImage(ImageData); //Create a Unmanaged image for processing
+        this.CurrentFaceDetector.ImagePreProcessForFaceDetection();
+       
+        returnVal = this.CurrentFaceDetector.DetectObjects();
+               
+        return returnVal;
+
+               
+    }
+    ~FaceLocator()
+    {
+              
+    }
+
+}
+public partial class clsFaceDetectionWrapper
+{
+    //Private Members
+    FaceLocator faceLocator; //Instance of the Faceloacator class
+    public static clsFaceDetectionWrapper fwInstance = null;
+    //Public Methods
+    public static clsFaceDetectionWrapper GetSingletonInstance()
+    {
+        // Lazy creation without locking, so first calls from two threads at once could each build
+        // an instance.
+        if (fwInstance == null)
+            fwInstance = new clsFaceDetectionWrapper();
+        return fwInstance;
+    }
+    public int WrapSetFaceDetectionMode(int Mode) //MACROS.FRONTALFACE or MACROS.PROFILEFACE 
+    {
+        return faceLocator.SetFaceMode(Mode);
+    }
+    public unsafe int WrapGetFaceCordinates(int index, int* lx, int* ly, int* rx, int* ry)
+    {
+        return faceLocator.GetFaceCordinates(index, lx, ly, rx, ry);
+    }
+}
