@@ -30,6 +30,43 @@ unsafe partial class ObjectLocator
 		// similar contrast.
 		Module.cvEqualizeHist(Module.CurrentImage, Module.CurrentImage); //Adjust the image for variantions in the lighting
 	}
+    public void InitImageStorage(int width, int height, double scale)
+    {
+        // Release the buffers of the last frame size before building them for this one.
+        _IplImage* img = Module.WorkImage;
+        Module.cvReleaseImage(&img);
+        img = Module.CurrentImage;
+        Module.cvReleaseImage(&img);
+        Module.WorkImage = Module.cvCreateImage(new CvSize(width, height), 8, 1);
+        Module.CurrentImage = Module.cvCreateImage(new CvSize(Module.cvRound(width / scale), Module.cvRound(height / scale)), 8, 1);
+    }
+    public void ManagedImagetoUnManagedImage(_IplImage* image)
+    {
+        // Rows may be padded differently on each side, so copy one row at a time.
+        for (int y = 0; y < image->height; y++)
+            Buffer.MemoryCopy(image->imageData + y * image->widthStep, Module.WorkImage->imageData + y * Module.WorkImage->widthStep,
+                Module.WorkImage->widthStep, image->width);
+    }
+    public int DetectObjects()
+    {
+        NoOfObjects = 0;
+        if (cascade == null)
+            return NoOfObjects;
+        Module.cvClearMemStorage(storage);
+        CvSeq* objects = Module.cvHaarDetectObjects(Module.CurrentImage, cascade, storage, 1.1, 2, 0, new CvSize(30, 30));
+        // The scale comes from the shared buffers, which either detector may have built.
+        double scaleX = (double)Module.WorkImage->width / Module.CurrentImage->width;
+        double scaleY = (double)Module.WorkImage->height / Module.CurrentImage->height;
+        for (; NoOfObjects < objects->total && NoOfObjects < 5; NoOfObjects++)
+        {
+            CvRect* r = (CvRect*)Module.cvGetSeqElem(objects, NoOfObjects);
+            object_location[NoOfObjects, 0] = Module.cvRound(r->x * scaleX);
+            object_location[NoOfObjects, 1] = Module.cvRound(r->y * scaleY);
+            object_location[NoOfObjects, 2] = Module.cvRound((r->x + r->width) * scaleX);
+            object_location[NoOfObjects, 3] = Module.cvRound((r->y + r->height) * scaleY);
+        }
+        return NoOfObjects;
+    }
     ~ObjectLocator()
     {
         
@@ -147,6 +184,21 @@ internal partial class FaceLocator
 
                
     }
+    unsafe void InitCascades()
+    {
+        // cvLoad takes C strings, so the paths go down null-terminated.
+        fixed (byte* frontal = System.Text.Encoding.UTF8.GetBytes(Path.Combine(strApplicationPath, "haarcascade_frontalface_alt.xml") + "\0"))
+        fixed (byte* profile = System.Text.Encoding.UTF8.GetBytes(Path.Combine(strApplicationPath, "haarcascade_profileface.xml") + "\0"))
+        {
+            this.FrontalFaceDetector.InitObjectDetect((sbyte*)frontal);
+            this.ProfileFaceDetector.InitObjectDetect((sbyte*)profile);
+        }
+    }
+    public unsafe int GetFaceCordinates(int index, int* lx, int* ly, int* rx, int* ry)
+    {
+        this.CurrentFaceDetector.GetObjectCoordinates(index, lx, ly, rx, ry);
+        return this.CurrentFaceDetector.NoOfObjects;
+    }
     ~FaceLocator()
     {
               
@@ -158,6 +210,11 @@ public partial class clsFaceDetectionWrapper
     //Private Members
     FaceLocator faceLocator; //Instance of the Faceloacator class
     public static clsFaceDetectionWrapper fwInstance = null;
+    clsFaceDetectionWrapper()
+    {
+        // The build puts the cascade files beside the application.
+        faceLocator = new FaceLocator(AppContext.BaseDirectory);
+    }
     //Public Methods
     public static clsFaceDetectionWrapper GetSingletonInstance()
     {
@@ -174,5 +231,9 @@ public partial class clsFaceDetectionWrapper
     public unsafe int WrapGetFaceCordinates(int index, int* lx, int* ly, int* rx, int* ry)
     {
         return faceLocator.GetFaceCordinates(index, lx, ly, rx, ry);
+    }
+    public unsafe int WrapDetectFaces(_IplImage* ImageData)
+    {
+        return faceLocator.DetectFaces(ImageData);
     }
 }
