@@ -17,7 +17,9 @@ unsafe partial class ObjectLocator
     public int NoOfObjects;
     public void UnSetFaceROI()
     {
-        // Clearing the ROI makes later calls work on the whole current image again.
+        // Clearing the ROI makes later calls work on the whole current image again; its block was
+        // allocated natively, so it is freed first.
+        Module.cvFree_(Module.CurrentImage->roi);
         Module.CurrentImage->roi = null;
     }
 
