@@ -23,40 +23,40 @@ unsafe class Module
 
     //Opencv Functions
     [DllImport("cv110.dll", EntryPoint = "cvCreateImage", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-    public static extern _IplImage* cvCreateImage(CvSize p0, int p1, int p2);
+    public static extern _IplImage* cvCreateImage(CvSize size, int depth, int channels);
     /// <summary>
     /// Cdecl matches the C runtime's calling convention; a mismatch would corrupt the stack.
     /// </summary>
     [DllImport("msvcrt.dll", EntryPoint = "strcat", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-    public static extern sbyte* strcat(sbyte* p0, sbyte* p1);
+    public static extern sbyte* strcat(sbyte* destination, sbyte* source);
     [DllImport("cv110.dll", EntryPoint = "cvRound", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-    public static extern int cvRound(double p0);
+    public static extern int cvRound(double value);
     [DllImport("cv110.dll", EntryPoint = "cvSetImageROI", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-    public static extern void cvSetImageROI(_IplImage* p0, CvRect p1);
+    public static extern void cvSetImageROI(_IplImage* image, CvRect rect);
 
     
     [DllImport("cv110.dll", EntryPoint = "cvEqualizeHist", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-    public static extern void cvEqualizeHist(void* p0, void* p1);
+    public static extern void cvEqualizeHist(void* source, void* destination);
     [DllImport("cv110.dll", EntryPoint = "cvResize", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-    public static extern void cvResize(void* p0, void* p1, int p2);
+    public static extern void cvResize(void* source, void* destination, int interpolation);
     [DllImport("cv110.dll", EntryPoint = "cvReleaseImage", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-    public static extern void cvReleaseImage(_IplImage** p0);
+    public static extern void cvReleaseImage(_IplImage** image);
     [DllImport("cv110.dll", EntryPoint = "cvLoad", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-    public static extern void* cvLoad(sbyte* p0, CvMemStorage* p1, sbyte* p2, sbyte** p3);
+    public static extern void* cvLoad(sbyte* filename, CvMemStorage* storage, sbyte* name, sbyte** realName);
     [DllImport("cv110.dll", EntryPoint = "cvCreateMemStorage", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-    public static extern CvMemStorage* cvCreateMemStorage(int p0);
+    public static extern CvMemStorage* cvCreateMemStorage(int blockSize);
     [DllImport("cv110.dll", EntryPoint = "cvGetSeqElem", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-    public static extern sbyte* cvGetSeqElem(CvSeq* p0, int p1);
+    public static extern sbyte* cvGetSeqElem(CvSeq* seq, int index);
     /// <summary>
     /// The scale step, neighbour count, flags and minimum size pass straight through to the native
     /// detector.
     /// </summary>
     [DllImport("cv110.dll", EntryPoint = "cvHaarDetectObjects", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-    public static extern CvSeq* cvHaarDetectObjects(void* p0, CvHaarClassifierCascade* p1, CvMemStorage* p2, 
-        double p3, int p4, int p5, CvSize p6);
+    public static extern CvSeq* cvHaarDetectObjects(void* image, CvHaarClassifierCascade* cascade, CvMemStorage* storage, 
+        double scaleFactor, int minNeighbors, int flags, CvSize minSize);
     [DllImport("cv110.dll", EntryPoint = "cvClearMemStorage", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-    public static extern void cvClearMemStorage(CvMemStorage* p0);
+    public static extern void cvClearMemStorage(CvMemStorage* storage);
     [DllImport("cv110.dll", EntryPoint = "cvFree_", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
-    public static extern void cvFree_(void* p0);
+    public static extern void cvFree_(void* pointer);
 
 }
