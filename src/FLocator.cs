@@ -174,15 +174,12 @@ internal partial class FaceLocator
 
         }
         
-        int returnVal = 0;
         // Copying into unmanaged images must come before preprocessing, which reads WorkImage and
         // writes CurrentImage.
         this.CurrentFaceDetector.ManagedImagetoUnManagedImage(ImageData); //Create a Unmanaged image for processing
         this.CurrentFaceDetector.ImagePreProcessForFaceDetection();
        
-        returnVal = this.CurrentFaceDetector.DetectObjects();
-               
-        return returnVal;
+        return this.CurrentFaceDetector.DetectObjects();
 
                
     }
